@@ -1,6 +1,7 @@
 /*
  * Each physics step, sets the player rigidbody's velocity from the horizontal and vertical input
- * axes, keeps it inside a rectangular boundary, and banks it according to its sideways speed.
+ * axes, keeps it inside a rectangular boundary, and banks it according to its sideways speed. While
+ * Fire1 is held it fires shot at shotSpawn every fireRate seconds.
  */
 using UnityEngine;
 
@@ -23,6 +24,10 @@ public class Done_PlayerController : MonoBehaviour {
     private float nextFire;
 
     void Update(){
+        if (Input.GetButton("Fire1") && Time.time > nextFire){
+            nextFire = Time.time + fireRate;
+            Instantiate(shot, shotSpawn.position, shotSpawn.rotation);
+        }
     }
 
     void FixedUpdate () {

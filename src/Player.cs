@@ -69,6 +69,7 @@ public class Player : MonoBehaviour
         Time.fixedDeltaTime = 0.02F * Time.timeScale;
         shot = lazer;
         hulk = false;
+        transform.localScale = new Vector3(1, 1, 1);
         ColorUp(White);
     }
 
@@ -134,6 +135,10 @@ public class Player : MonoBehaviour
             {
                 gameObject.SetActive(false);
             }
+            else
+            {
+                StartCoroutine(HitRecovery(hphitRate / 0.4f));
+            }
             lives--;
             SetLives();
             nextHphit = Time.time + hphitRate;
@@ -191,7 +196,6 @@ public class Player : MonoBehaviour
             CancelInvoke();
             PowerAudio.Play();
             ColorUp(Cyan);
-            // Scale is not restored by Reset, so the smaller ship persists after the effect ends.
             transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
             speeder = speeder * 2;
             Invoke("Reset", 10);

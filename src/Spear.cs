@@ -35,11 +35,12 @@ public class Spear : MonoBehaviour
         {
             yield return new WaitForSeconds(fireRate);
 
-            // Offset between zero and angle, applied to one side only.
+            // Offset between zero and angle, applied to both sides.
             float incAngle = Random.Range(0.0f, angle);
             blast.eulerAngles = new Vector3(0, transform.eulerAngles.y + incAngle, 0);
             Instantiate(shot, shotSpawn.position, blast);
             blast.eulerAngles = new Vector3(0, transform.eulerAngles.y - incAngle, 0);
+            Instantiate(shot, shotSpawn.position, blast);
         }
     }
 

@@ -25,8 +25,8 @@ public class Ufo : MonoBehaviour
         shotSpawn2.eulerAngles = new Vector3(0, 160, 0);
         if (friendly)
         {
-            // Friendly fan points up the screen; the centre shot uses identity rotation either
-            // way.
+            // Friendly fan points up the screen.
+            shotSpawn.eulerAngles = new Vector3(0, 0, 0);
             shotSpawn1.eulerAngles = new Vector3(0, 20, 0);
             shotSpawn2.eulerAngles = new Vector3(0, 340, 0);
         }
@@ -39,7 +39,7 @@ public class Ufo : MonoBehaviour
             nextFire = Time.time + fireRate;
             if (!mini)
             {
-                Instantiate(shot, transform.position, Quaternion.identity);
+                Instantiate(shot, transform.position, shotSpawn);
                 Instantiate(shot, transform.position, shotSpawn1);
                 Instantiate(shot, transform.position, shotSpawn2);
             }

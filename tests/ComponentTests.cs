@@ -91,8 +91,10 @@ public class ComponentTests : EngineTest
         Near(new Vector3(3, 0, 0), shot.transform.position);
         Assert.Equal(90, shot.transform.eulerAngles.y, 2);
         Assert.Empty(Named("Once"));
-        Assert.Equal(4, Named("Dart(Clone)").Count);
-        Assert.All(Yaws("Dart(Clone)"), y => Assert.InRange(y, 150, 210));
+        var darts = Yaws("Dart(Clone)");
+        Assert.Equal(8, darts.Count);
+        Assert.All(darts, y => Assert.InRange(y, 150, 210));
+        Assert.Equal(4, darts.Count(y => y <= 180));
     }
 
     [Fact]
@@ -162,10 +164,8 @@ public class ComponentTests : EngineTest
         mini.tilt = 360;
 
         Engine.Frame();
-        Assert.Contains(160, Yaws("Down(Clone)"));
-        Assert.Contains(200, Yaws("Down(Clone)"));
-        Assert.Contains(20, Yaws("Up(Clone)"));
-        Assert.Contains(340, Yaws("Up(Clone)"));
+        Assert.Equal(new float[] { 160, 180, 200 }, Yaws("Down(Clone)"));
+        Assert.Equal(new float[] { 0, 20, 340 }, Yaws("Up(Clone)"));
         Assert.Single(Named("Spin(Clone)"));
         Assert.True(enemy.GetComponent<AudioSource>().isPlaying && friend.GetComponent<AudioSource>().isPlaying
             && mini.GetComponent<AudioSource>().isPlaying);
@@ -362,5 +362,35 @@ public class ComponentTests : EngineTest
         Assert.True(audio.isPlaying);
         Near(new Vector3(0, 0, 4), Named("EnemyBolt(Clone)")[0].transform.position);
         Assert.Equal(new float[] { 180, 180 }, Yaws("EnemyBolt(Clone)"));
+    }
+
+    [Fact]
+    public void DonePlayerMovesStaysInItsBoundaryBanksAndFires()
+    {
+        var ship = Obj("Player");
+        var body = ship.AddComponent<Rigidbody>();
+        ship.AddComponent<Collider>();
+        var player = ship.AddComponent<Done_PlayerController>();
+        player.speed = 10;
+        player.tilt = 4;
+        player.boundary = new Done_Boundary { xMin = -6, xMax = 6, zMin = -4, zMax = 8 };
+        player.shot = Engine.Prefab("Bolt");
+        player.shotSpawn = Child(ship, 0, 1.25f);
+        player.fireRate = 0.25f;
+
+        Input.SetAxis("Horizontal", 0.5f);
+        Input.SetButton("Fire1", true);
+        Engine.Run(0.4f);
+        Near(new Vector3(2, 0, 0), ship.transform.position, 0.15f);
+        Assert.Equal(340, ship.transform.eulerAngles.z, 1);
+        Assert.Equal(2, Named("Bolt(Clone)").Count);
+        Input.SetButton("Fire1", false);
+        Input.SetAxis("Horizontal", 0);
+        Input.SetAxis("Vertical", -1);
+        Engine.Run(1);
+        // Clamped at each step before the step moves it.
+        Assert.InRange(ship.transform.position.z, -4.21f, -4);
+        Assert.Equal(0, body.velocity.x);
+        Assert.Equal(2, Named("Bolt(Clone)").Count);
     }
 }
