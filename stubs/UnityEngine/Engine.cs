@@ -152,11 +152,7 @@ namespace UnityEngine
         {
             if (t.routine != null)
             {
-                // A coroutine stops for good when its object is set inactive.
-                if (t.owner.gameObject.activeInHierarchy)
-                {
-                    Resume(t);
-                }
+                Resume(t);
                 return;
             }
             Call(t.owner, t.method);
@@ -217,9 +213,11 @@ namespace UnityEngine
             objects.Clear();
             timers.Clear();
             destroys.Clear();
-            touching.Clear();
             Application.loadedLevel = index;
             scenes[index].Value();
+            // The level's own colliders start out touching, as static colliders do in Unity: walls
+            // that meet send each other nothing.
+            touching = Overlapping();
         }
 
         static void Physics(float step)
@@ -237,6 +235,20 @@ namespace UnityEngine
                     }
                 }
             }
+            HashSet<(Collider, Collider)> overlapping = Overlapping();
+            foreach (var pair in overlapping.Where(p => !touching.Contains(p)).ToList())
+            {
+                Trigger(pair, "OnTriggerEnter");
+            }
+            foreach (var pair in touching.Where(p => !overlapping.Contains(p)).ToList())
+            {
+                Trigger(pair, "OnTriggerExit");
+            }
+            touching = overlapping;
+        }
+
+        static HashSet<(Collider, Collider)> Overlapping()
+        {
             List<Collider> colliders = objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Collider>()).Where(c => c != null).ToList();
             var overlapping = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
@@ -249,15 +261,7 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (var pair in overlapping.Where(p => !touching.Contains(p)).ToList())
-            {
-                Trigger(pair, "OnTriggerEnter");
-            }
-            foreach (var pair in touching.Where(p => !overlapping.Contains(p)).ToList())
-            {
-                Trigger(pair, "OnTriggerExit");
-            }
-            touching = overlapping;
+            return overlapping;
         }
 
         static bool Overlap(Transform a, Transform b)

@@ -137,9 +137,14 @@ namespace UnityEngine
             }
         }
 
+        // Deactivating stops the coroutines of its behaviours and its children's for good.
         public void SetActive(bool value)
         {
             active = value;
+            if (!value)
+            {
+                Engine.timers.RemoveAll(t => t.routine != null && !t.owner.gameObject.activeInHierarchy);
+            }
         }
 
         public T GetComponent<T>() where T : Component
