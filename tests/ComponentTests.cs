@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 14 to 28: each component on a small setup, run by the engine loop from Start on.
+// Each component on a small setup, run by the engine loop from Start on.
 public class ComponentTests : EngineTest
 {
     [Fact]

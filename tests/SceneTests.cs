@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1 to 13 and 30 (and the Player's mends): the example's scenes, run as the program runs them.
+// The example's scenes, run as the program runs them.
 public class SceneTests : EngineTest
 {
     readonly List<string> shown = new List<string>();
