@@ -66,7 +66,7 @@ public class DestroyByContact : MonoBehaviour
         }
         // Touching another object whose tag equals this one's type destroys this one and spawns
         // deathmode.
-        if(other.tag == type)// kill othe obstacle
+        if(other.tag == type)// kill other obstacle
         {
             Instantiate (deathmode, transform.position, transform.rotation);
             Destroy(gameObject);

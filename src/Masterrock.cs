@@ -15,7 +15,7 @@ public class Masterrock : MonoBehaviour
     /// One rotation is reused, with its euler angles overwritten before each spawn; e.g. angle 15
     /// gives a yaw between 165 and 195 degrees.
     /// </summary>
-    Quaternion blast1 = Quaternion.identity;
+    Quaternion blast = Quaternion.identity;
     public Transform gun;
     public Transform gun1;
     public Transform gun2;
@@ -36,27 +36,27 @@ public class Masterrock : MonoBehaviour
         while ( true )
         {
 
-            float retval = Random.value;
+            float roll = Random.value;
 
-            if (retval <= (0.25f))
+            if (roll <= (0.25f))
             {
-                blast1.eulerAngles = new Vector3(0, 180 + Random.Range( -angle, angle ), 0);
-                Instantiate(hazard, gun.position, blast1);
+                blast.eulerAngles = new Vector3(0, 180 + Random.Range( -angle, angle ), 0);
+                Instantiate(hazard, gun.position, blast);
             }
-            else if (retval <= (0.5f))
+            else if (roll <= (0.5f))
             {
-                blast1.eulerAngles = new Vector3(0, 180 + Random.Range(-angle, angle), 0);
-                Instantiate(hazard, gun1.position, blast1);
+                blast.eulerAngles = new Vector3(0, 180 + Random.Range(-angle, angle), 0);
+                Instantiate(hazard, gun1.position, blast);
             }
-            else if (retval <= (0.75f))
+            else if (roll <= (0.75f))
             {
-                blast1.eulerAngles = new Vector3(0, 180 + Random.Range(-angle, angle), 0);
-                Instantiate(hazard, gun2.position, blast1);
+                blast.eulerAngles = new Vector3(0, 180 + Random.Range(-angle, angle), 0);
+                Instantiate(hazard, gun2.position, blast);
             }
             else
             {
-                blast1.eulerAngles = new Vector3(0, 180 + Random.Range(-angle, angle), 0);
-                Instantiate(hazard, gun3.position, blast1);
+                blast.eulerAngles = new Vector3(0, 180 + Random.Range(-angle, angle), 0);
+                Instantiate(hazard, gun3.position, blast);
             }
             yield return new WaitForSeconds(midgetRate);
         }

@@ -289,11 +289,12 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
-    /// Flashes white and grey a times, 0.4 seconds per cycle, so a = 5 lasts 2 seconds.
+    /// Flashes white and grey the given number of times, 0.4 seconds per cycle, so 5 flashes
+    /// last 2 seconds.
     /// </summary>
-    IEnumerator HitRecovery(float a)
+    IEnumerator HitRecovery(float flashes)
     {
-        for (int i = 0; i < a; i++)
+        for (int i = 0; i < flashes; i++)
         {
             GetComponent<Renderer>().material.color = Color.white;
             yield return new WaitForSeconds(0.2f);
